@@ -242,9 +242,8 @@ public class VideoLoader : MonoBehaviour {
 		restsecondi = minuti-minutiInt;
 		restsecondipos = restsecondi*60;
 
-		// Seconds are not rounded here, so the text can show a fractional value.
-		mVideoDurata.text = minutiInt +":"+ restsecondipos;
-		mTimeDurFix.text = minutiInt +":"+ restsecondipos;
+		mVideoDurata.text = minutiInt +":"+ Mathf.Round(restsecondipos);
+		mTimeDurFix.text = minutiInt +":"+ Mathf.Round(restsecondipos);
 	}
 
 	public void PrevVideo(){

@@ -277,8 +277,8 @@ public class VideoLoaderYoutube : MonoBehaviour {
 		restsecondi = minuti-minutiInt;
 		restsecondipos = restsecondi*60;
 
-		mVideoDurata.text = minutiInt +":"+ restsecondipos;
-		mTimeDurFix.text = minutiInt +":"+ restsecondipos;
+		mVideoDurata.text = minutiInt +":"+ Mathf.Round(restsecondipos);
+		mTimeDurFix.text = minutiInt +":"+ Mathf.Round(restsecondipos);
 	}
 
 	public void PrevVideo(){
@@ -407,9 +407,8 @@ public class VideoLoaderYoutube : MonoBehaviour {
 		scrMedia.SetVolume (1f);
 		scrMedia.Play ();
 		isAudio = true;
-		// Passes an id where GetNomeVideo compares names, so the title shows only if a name equals
-		// the id.
-		GetNomeVideo (youtubeListId [punto]);
+		// GetNomeVideo compares names, so it gets the name at the same index as the id.
+		GetNomeVideo (youtubeListName [punto]);
 		cambiaVideo = true;
 
 	}

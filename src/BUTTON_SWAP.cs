@@ -1,0 +1,7 @@
+/// <summary>
+/// Which VR button BtnVRInputManager draws: BT_VROFF (1) the off button, BT_VRON the on button.
+/// </summary>
+public enum BUTTON_SWAP {
+	BT_VRON,
+	BT_VROFF
+}
