@@ -62,7 +62,6 @@ public class ScenaManager : MonoBehaviour {
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         try {
             AndroidJavaObject	currActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
-            currActivity.Call("setPreferenceString", prefKey, prefValue);
             if (currActivity == null) {
                 Debug.Log("Something is wrong here!");
             } else {
@@ -70,7 +69,7 @@ public class ScenaManager : MonoBehaviour {
                 {
                 }
 
-                currActivity.CallStatic("setPreferenceString", prefKey, prefValue);
+                currActivity.Call("setPreferenceString", prefKey, prefValue);
             }
         } finally {
             if (unityPlayer != null) {

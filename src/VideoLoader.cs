@@ -156,8 +156,7 @@ public class VideoLoader : MonoBehaviour {
 	}
     private void readVideoFileNames()
     {
-	   // With no folder the list stays empty, so no video loads and prev/next would index an empty
-	   // list.
+	   // With no folder the list stays empty, so no video loads and prev/next do nothing.
 	   if (!string.IsNullOrEmpty(mLocalStorageDirPath)  &&  Directory.Exists(mLocalStorageDirPath))
 	   {
 		  foreach (FileInfo file in GetFilesWithExtensions(new DirectoryInfo(mLocalStorageDirPath), MP4_EXTENSION))
@@ -226,10 +225,9 @@ public class VideoLoader : MonoBehaviour {
 		Crestsecondi = Cminuti-CminutiInt;
 		Crestsecondipos = Crestsecondi*60;
 
-		// Seconds are rounded, so 119.6 s shows "1:60", and there is no zero padding: 65 s shows
-		// "1:5".
-		mVideoTempo.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos);
-		mTimeCorFix.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos);
+		// Seconds are zero-padded: 65 s shows "1:05".
+		mVideoTempo.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos).ToString("00");
+		mTimeCorFix.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos).ToString("00");
 
 	}
 
@@ -242,15 +240,16 @@ public class VideoLoader : MonoBehaviour {
 		restsecondi = minuti-minutiInt;
 		restsecondipos = restsecondi*60;
 
-		mVideoDurata.text = minutiInt +":"+ Mathf.Round(restsecondipos);
-		mTimeDurFix.text = minutiInt +":"+ Mathf.Round(restsecondipos);
+		mVideoDurata.text = minutiInt +":"+ Mathf.Round(restsecondipos).ToString("00");
+		mTimeDurFix.text = minutiInt +":"+ Mathf.Round(restsecondipos).ToString("00");
 	}
 
 	public void PrevVideo(){
 
 
 
-		// Wraps to the last file; with an empty list the index becomes -1.
+		// Wraps to the last file; with an empty list there is nothing to step to.
+		if (mLocalVideoFileNames.Count == 0) return;
 		VideoIndex--;
 		if (VideoIndex < 0) {
 			VideoIndex = mLocalVideoFileNames.Count-1;
@@ -272,6 +271,7 @@ public class VideoLoader : MonoBehaviour {
 	public void NextVideo(){
 
 
+		if (mLocalVideoFileNames.Count == 0) return;
 		VideoIndex++;
 
 		if (VideoIndex < 0) {
@@ -419,7 +419,6 @@ public class VideoLoader : MonoBehaviour {
 		try
 		{
 			AndroidJavaObject playerActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-			playerActivity.Call("setPreferenceString", prefKey, prefValue);
 
 			if (playerActivity == null)
 				Debug.Log ("Something is wrong here!");
@@ -427,7 +426,7 @@ public class VideoLoader : MonoBehaviour {
 			{
 				using (AndroidJavaClass playerActivityORIG = new AndroidJavaClass("com.drarovex.utopia"))
 				{
-					playerActivity.CallStatic ("setPreferenceString", prefKey, prefValue);
+					playerActivity.Call ("setPreferenceString", prefKey, prefValue);
 				}
 
 			}

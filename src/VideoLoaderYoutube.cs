@@ -264,8 +264,8 @@ public class VideoLoaderYoutube : MonoBehaviour {
 		Crestsecondi = Cminuti-CminutiInt;
 		Crestsecondipos = Crestsecondi*60;
 
-		mVideoTempo.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos);
-		mTimeCorFix.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos);
+		mVideoTempo.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos).ToString("00");
+		mTimeCorFix.text = CminutiInt +":"+ Mathf.Round(Crestsecondipos).ToString("00");
 
 	}
 
@@ -277,8 +277,8 @@ public class VideoLoaderYoutube : MonoBehaviour {
 		restsecondi = minuti-minutiInt;
 		restsecondipos = restsecondi*60;
 
-		mVideoDurata.text = minutiInt +":"+ Mathf.Round(restsecondipos);
-		mTimeDurFix.text = minutiInt +":"+ Mathf.Round(restsecondipos);
+		mVideoDurata.text = minutiInt +":"+ Mathf.Round(restsecondipos).ToString("00");
+		mTimeDurFix.text = minutiInt +":"+ Mathf.Round(restsecondipos).ToString("00");
 	}
 
 	public void PrevVideo(){

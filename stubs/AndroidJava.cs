@@ -1,6 +1,6 @@
 // Stand-in for the phone's host app, reached through Unity's Java bridge: a plain replacement in
 // which the current activity is a key/value store of the host app's preferences. The scripts call
-// it only for getPreferenceString (Call<string>) and setPreferenceString (Call and CallStatic).
+// it only for getPreferenceString (Call<string>) and setPreferenceString (Call).
 using System;
 using System.Collections.Generic;
 
@@ -29,8 +29,6 @@ namespace UnityEngine {
 		/// setPreferenceString(key, value): keeps the value.
 		/// </summary>
 		public void Call(string methodName, params object[] args) { preferences[(string)args[0]] = (string)args[1]; }
-
-		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
 
 		public void Dispose() { }
 	}

@@ -71,11 +71,11 @@ public class HostTests {
 		Assert.Contains("title=Alpha one /Alpha one  |", status);
 		Assert.Contains("duration=3:20/3:20", status);
 		Assert.Contains("time=0:50/0:50", Host.Run("seekfix 0.25"));
-		Assert.Contains("time=2:5/2:5", Host.Run("seek 125000"));
+		Assert.Contains("time=2:05/2:05", Host.Run("seek 125000"));
 		Assert.Contains("volume=0", Host.Run("audio"));
 		// Two files: one of next, next and prev wraps around, whichever order the folder lists them in.
 		status = Host.Run("next");
-		Assert.Contains("state=PLAYING | file=file:///" + dir + "Beta_two.mp4 | volume=1 | title=Beta two /Beta two  | time=0:0/0:0 | duration=2:5/2:5", status);
+		Assert.Contains("state=PLAYING | file=file:///" + dir + "Beta_two.mp4 | volume=1 | title=Beta two /Beta two  | time=0:00/0:00 | duration=2:05/2:05", status);
 		Assert.Contains("audio=mSpriteAudioOn/", status);
 		Assert.Contains("title=Alpha one ", Host.Run("next"));
 		Assert.Contains("title=Beta two ", Host.Run("prev"));
@@ -98,15 +98,15 @@ public class HostTests {
 		StartStreams();
 		string status = Host.Run("wait 2");
 		Assert.Contains("state=PLAYING | file=file:///", status);
-		Assert.Contains("ID2.mp4 | volume=1 | title=Name two/Name two | time=0:1/0:1 | duration=2:5/2:5", status);
+		Assert.Contains("ID2.mp4 | volume=1 | title=Name two/Name two | time=0:01/0:01 | duration=2:05/2:05", status);
 		Assert.Contains("buffer=100/1 | next=False/Disabled | prev=False/Disabled", status);
 		Assert.Contains("ID2.mp4", Host.Run("next"));
 		Assert.Contains("ID2.mp4", Host.Run("prev"));
 		Assert.Contains("state=PAUSED", Host.Run("play"));
 		Assert.Contains("state=PLAYING", Host.Run("play"));
 		Assert.Contains("audio=mSpriteAudioOff/audioOff - Copia", Host.Run("audio"));
-		Assert.Contains("time=1:0/1:0 | duration=2:5/2:5 | slider=60000 of 125000 | sliderfix=0.48", Host.Run("seek 60000"));
-		Assert.Contains("time=1:2/1:2", Host.Run("seekfix 0.5"));
+		Assert.Contains("time=1:00/1:00 | duration=2:05/2:05 | slider=60000 of 125000 | sliderfix=0.48", Host.Run("seek 60000"));
+		Assert.Contains("time=1:02/1:02", Host.Run("seekfix 0.5"));
 		Assert.Contains("play=mSpriteStop/stop - Copia", Host.Run("wait 70 10"));
 	}
 
