@@ -1,5 +1,5 @@
 /// <summary>
-/// Which VR button BtnVRInputManager draws: BT_VROFF (1) the off button, BT_VRON the on button.
+/// Which VR button BtnVRInputManager draws: BT_VROFF the off button, BT_VRON the on button.
 /// </summary>
 public enum BUTTON_SWAP {
 	BT_VRON,

@@ -51,8 +51,6 @@ public class BtnVRInputManager
 
     public void DrawButtons(BUTTON_SWAP message) 
     {
-        int buttonType = (int)message;
-
         // Button size is the sprite doubled, scaled for a 1920-wide screen: a 64-px sprite on a
         // 1080-wide screen gives 128 * 1080 / 1920 = 72 px.
         float buttonWidth = m_buttonOnVR.normal.background.width * 2;
@@ -63,8 +61,8 @@ public class BtnVRInputManager
         float offsetHeight = 10;
         float offsetWidth = Screen.width - (normalizedWidth + 10);
 
-        // Value 1 of BUTTON_SWAP draws the off button; every other value draws the on button.
-        if (buttonType == 1) 
+        // BT_VROFF draws the off button; every other value draws the on button.
+        if (message == BUTTON_SWAP.BT_VROFF) 
         {
             if (GUI.Button(new Rect(offsetWidth, offsetHeight, normalizedWidth, normalizedHeight), string.Empty, m_buttonOffVR)) {
 
