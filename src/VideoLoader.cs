@@ -146,7 +146,7 @@ public class VideoLoader : MonoBehaviour {
             // Normalises position to 0..1 for the NGUI slider; if duration is still 0 the ratio is
             // not a number.
             Fraction rapporto = new Fraction(scrMedia.GetSeekPosition(), scrMedia.GetDuration());
-            mSliderFix.value = ((float)(double)rapporto);
+            mSliderFix.value = (float)rapporto;
         }
 
 		// OnEnd only sets the flag; the pause runs here on the main thread.

@@ -164,7 +164,7 @@ public class VideoLoaderYoutube : MonoBehaviour {
             // NGUI.
             mSliderBuffer.value = scrMedia.GetCurrentSeekPercent();
             Fraction rapporto = new Fraction(scrMedia.GetSeekPosition(), scrMedia.GetDuration());
-            mSliderFix.value = ((float)(double)rapporto);
+            mSliderFix.value = (float)rapporto;
             mSliderFixbuf.value = scrMedia.GetCurrentSeekPercent() / 100f;
         }
 
@@ -185,8 +185,8 @@ public class VideoLoaderYoutube : MonoBehaviour {
 		{
 			for (int i = 0; i <listIDYoutub.Count(); i++) 
 			{
-				if (listIDYoutub [i].ToString() != string.Empty) {
-					youtubeListId.Add (listIDYoutub [i].ToString());
+				if (listIDYoutub [i] != string.Empty) {
+					youtubeListId.Add (listIDYoutub [i]);
 					Debug.Log (listIDYoutub [i]);
 				}
 			}
@@ -205,8 +205,8 @@ public class VideoLoaderYoutube : MonoBehaviour {
 		{
 			for (int i = 0; i <listNameYoutub.Count(); i++) 
 			{
-				if (listNameYoutub [i].ToString() != string.Empty) {
-					youtubeListName.Add (listNameYoutub [i].ToString());
+				if (listNameYoutub [i] != string.Empty) {
+					youtubeListName.Add (listNameYoutub [i]);
 					Debug.Log (listNameYoutub [i]);
 				}
 			}
