@@ -206,10 +206,10 @@ public class VideoLoader : MonoBehaviour {
 			// Title is the file name split on underscores and ".mp4": "My_Trip.mp4" becomes "My
 			// Trip ".
 			var separator = new string[] {"_", MP4_EXTENSION};
-			var numeroDataSASlite = nome.Split (separator,System.StringSplitOptions.RemoveEmptyEntries);
-			for (int i = 0; i < numeroDataSASlite.Length; i++) {
+			var paroleTitolo = nome.Split (separator,System.StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < paroleTitolo.Length; i++) {
 				
-				mTitolo = mTitolo + numeroDataSASlite[i]+" ";
+				mTitolo = mTitolo + paroleTitolo[i]+" ";
 			
 			}
 			mVideoTitolo.text = mTitolo;
